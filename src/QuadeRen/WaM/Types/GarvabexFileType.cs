@@ -1,0 +1,9 @@
+namespace QuadeRen.WaM.Types
+{
+	/// <summary>
+	/// This class declares no members.
+	/// </summary>
+	class GarvabexFileType
+	{
+	}
+}
