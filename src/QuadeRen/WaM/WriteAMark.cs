@@ -151,7 +151,7 @@ namespace QuadeRen.WaM
 			string strErrorFilePath = Path.Combine(outputDirectory, "Garvabex2DMI_WaM_Benchmark.txt");
 
             // With logging Off, no timing file is written and the ".inp" copy is left on disk.
-            if (m_loggingType != BenchmarkLoggingType.Off)
+            if (m_loggingType != BenchmarkLoggingType.None)
             {
                 StreamWriter Errors = new StreamWriter(strErrorFilePath, true);
                 Errors.WriteLine("Processing Time: " + processingTime.ToString());
@@ -557,8 +557,9 @@ namespace QuadeRen.WaM
 				if (strLine.Contains(",")) 
 				{
 					// Commas are turned into line breaks, so a line such as "1,2,3" yields three
-					// entries. It still counts as one toward numberOfMarksPrinted.
-					sw.Write(strLine.Replace(",", "\n"));
+					// entries, and each counts toward numberOfMarksPrinted.
+					sw.WriteLine(strLine.Replace(",", "\n"));
+					numberOfMarksPrinted += strLine.Split(',').Length - 1;
 				}
 				else 
 				{
@@ -895,6 +896,48 @@ namespace QuadeRen.WaM
 			}
 		}
 		
+		//Call external Garvabex dll to get a single mark as image bytes
+		private unsafe static byte[] Get2DMIMark(int companyToken,
+			ulong serialNumber,
+			string markType,
+			string imageFormat,
+			int imageWidth,
+			int imageHeight) 
+		{
+			char[] markTypeBuffer = markType.ToCharArray();
+			char[] imageFormatBuffer = imageFormat.ToCharArray();
+			char[] serialNumberBuffer = serialNumber.ToString().ToCharArray();
+			IntPtr imagePtr = IntPtr.Zero;
+			IntPtr sizePtr = IntPtr.Zero;
+			fixed (char* mt = &markTypeBuffer[0]) 
+			{
+				fixed (char* it = &imageFormatBuffer[0]) 
+				{
+					fixed (char* sn = &serialNumberBuffer[0]) 
+					{
+						int rc = External.Get2DMIMark(companyToken,
+							(IntPtr)sn,
+							(IntPtr)mt,
+							(IntPtr)it,
+							imageHeight,
+							imageWidth,
+							ref imagePtr,
+							ref sizePtr);
+						if (rc != 0) 
+						{
+							throw new WriteAMarkException(Orbidres.GetResultString(rc));
+						}
+					}
+				}
+			}
+			// The image and its size stay in native memory until handed back to FreeMemory.
+			byte[] image = new byte[Marshal.ReadInt32(sizePtr)];
+			Marshal.Copy(imagePtr, image, 0, image.Length);
+			External.FreeMemory(imagePtr);
+			External.FreeMemory(sizePtr);
+			return image;
+		}
+
 		//Call external Garvabex dll to save a single mark to a file
 		private unsafe static void SaveMarkToFile(int companyToken,
 			ulong serialNumber,
