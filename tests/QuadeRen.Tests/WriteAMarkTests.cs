@@ -13,7 +13,7 @@ namespace QuadeRen.Tests
 	/// calls once Validate has passed, with the arguments that it hands them (a new WriteAMark's
 	/// defaults). One class, so that the tests writing "source.inp" never run at once.
 	/// </summary>
-	public class WriteAMarkTests
+	public class WriteAMarkTests : IDisposable
 	{
 		readonly WriteAMark behindLicence = (WriteAMark)RuntimeHelpers.GetUninitializedObject(typeof(WriteAMark));
 		readonly string dir = Directory.CreateTempSubdirectory().FullName;
@@ -22,6 +22,11 @@ namespace QuadeRen.Tests
 		{
 			BindingFlags flags = BindingFlags.NonPublic | (target == null ? BindingFlags.Static : BindingFlags.Instance);
 			return typeof(WriteAMark).GetMethod(name, flags).Invoke(target, BindingFlags.DoNotWrapExceptions, null, args, null);
+		}
+
+		public void Dispose()
+		{
+			Directory.Delete(dir, true);
 		}
 
 		[Fact]
@@ -82,7 +87,7 @@ namespace QuadeRen.Tests
 		[Fact]
 		public void SerialArrayIsSavedAsTwoSetsAtOnce()
 		{
-			string optionalDir = Directory.CreateTempSubdirectory().FullName;
+			string optionalDir = Directory.CreateDirectory(Path.Combine(dir, "optional")).FullName;
 			object[] args = { new[] { "1001", "1002" }, null };
 			Assert.Equal(2L, Call(behindLicence, "GenerateInputFile", args));
 
