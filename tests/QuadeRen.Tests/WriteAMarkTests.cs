@@ -34,6 +34,8 @@ namespace QuadeRen.Tests
 		{
 			WriteAMarkException ex = Assert.Throws<WriteAMarkException>(() => new WriteAMark(dir));
 			Assert.Equal("Unable To Load Configuration File: " + Path.Combine(dir, "orbidlicense.olc"), ex.Message);
+			ex = Assert.Throws<WriteAMarkException>(() => new WriteAMark());
+			Assert.StartsWith("Unable To Load Configuration File: ", ex.Message);
 
 			string source = Path.Combine(dir, "serials.txt");
 			File.WriteAllText(source, "1001\n");

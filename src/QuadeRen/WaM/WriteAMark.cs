@@ -10,7 +10,7 @@ namespace QuadeRen.WaM
 	{
 		#region Member Variables
 		/// <summary>
-		/// By default only errors are logged. Benchmark writes its timing file unless this is Off.
+		/// By default only errors are logged. Benchmark writes its timing file unless this is None.
 		/// </summary>
 		protected BenchmarkLoggingType m_loggingType = BenchmarkLoggingType.ErrorsOnly;
 		/// <summary>
@@ -150,7 +150,7 @@ namespace QuadeRen.WaM
 			string strMarksPerSecond = marksPerSecond.ToString();
 			string strErrorFilePath = Path.Combine(outputDirectory, "Garvabex2DMI_WaM_Benchmark.txt");
 
-            // With logging Off, no timing file is written and the ".inp" copy is left on disk.
+            // With logging None, no timing file is written and the ".inp" copy is left on disk.
             if (m_loggingType != BenchmarkLoggingType.None)
             {
                 StreamWriter Errors = new StreamWriter(strErrorFilePath, true);
