@@ -93,6 +93,14 @@ static int32_t save(const char *serial, const uint16_t *imageFormat, int32_t hei
 	return rc;
 }
 
+static FILE *open_source(const uint16_t *sourceFile)
+{
+	char *source = utf8(sourceFile);
+	FILE *f = fopen(source, "r");
+	free(source);
+	return f;
+}
+
 /* Reads the next non-blank line of a source file, without its line end, into *line. */
 static int next_serial(FILE *f, char **line, size_t *capacity)
 {
@@ -108,21 +116,25 @@ static int next_serial(FILE *f, char **line, size_t *capacity)
 /* Saves each serial of the source file as <directory>/<serial>.<extension> for each of count outputs. */
 static int32_t save_set(const uint16_t *imageFormat, int32_t height, int32_t width, const uint16_t *sourceFile, int count, const uint16_t **directories, const uint16_t **extensions)
 {
-	char *source = utf8(sourceFile), *line = NULL, path[4096];
+	char *line = NULL, path[4096], *directory[2], *extension[2];
 	size_t capacity = 0;
 	int32_t rc = 0;
-	FILE *f = fopen(source, "r");
-	free(source);
+	FILE *f = open_source(sourceFile);
 	if (!f)
 		return 1;
+	for (int i = 0; i < count; i++)
+	{
+		directory[i] = utf8(directories[i]);
+		extension[i] = utf8(extensions[i]);
+	}
 	while (rc == 0 && next_serial(f, &line, &capacity))
 		for (int i = 0; rc == 0 && i < count; i++)
-		{
-			char *directory = utf8(directories[i]), *extension = utf8(extensions[i]);
-			rc = snprintf(path, sizeof path, "%s/%s.%s", directory, line, extension) < (int)sizeof path ? save(line, imageFormat, height, width, path) : 2;
-			free(directory);
-			free(extension);
-		}
+			rc = snprintf(path, sizeof path, "%s/%s.%s", directory[i], line, extension[i]) < (int)sizeof path ? save(line, imageFormat, height, width, path) : 2;
+	for (int i = 0; i < count; i++)
+	{
+		free(directory[i]);
+		free(extension[i]);
+	}
 	free(line);
 	fclose(f);
 	return rc;
@@ -206,12 +218,11 @@ int32_t Print2DMIMarkSet(int32_t companyToken, const uint16_t *markTypePtr, cons
 	long columns = value[0], slots = columns * value[1], slot = (long)printY * columns + printX, sheet = -1;
 	if (columns < 1 || value[1] < 1)
 		return 5;
-	char *source = utf8(sourceFile), *line = NULL, path[4096];
+	char *line = NULL, path[4096];
 	size_t capacity = 0;
 	uint64_t serial;
 	int32_t rc = 0;
-	FILE *f = fopen(source, "r"), *out = NULL;
-	free(source);
+	FILE *f = open_source(sourceFile), *out = NULL;
 	if (!f)
 		return 1;
 	char *directory = utf8(destinationDirectory), *extension = utf8(fileExtension);
