@@ -656,13 +656,12 @@ namespace QuadeRen.WaM
 			int logType) 
 		{
 			//Convert managed code strings to C strings for our C++ methods to process
-            char[] markTypeBuffer = markType.ToCharArray();
-			// Each string must be non-empty, because taking the address of element 0 of an empty
-			// array throws IndexOutOfRangeException.
-			char[] imageFormatBuffer = imageFormat.ToCharArray();
-			char[] fileExtensionBuffer = fileExtension.ToCharArray();
-			char[] sourceFileBuffer = sourceFile.ToCharArray();
-			char[] outputDirectoryBuffer = outputDirectory.ToCharArray();
+            char[] markTypeBuffer = (markType + "\0").ToCharArray();
+			// Each string ends with a 0, where the native code stops reading it.
+			char[] imageFormatBuffer = (imageFormat + "\0").ToCharArray();
+			char[] fileExtensionBuffer = (fileExtension + "\0").ToCharArray();
+			char[] sourceFileBuffer = (sourceFile + "\0").ToCharArray();
+			char[] outputDirectoryBuffer = (outputDirectory + "\0").ToCharArray();
 			//Call our C++ method to process our C strings
 			fixed (char* sf = &sourceFileBuffer[0]) 
 			{
@@ -718,13 +717,13 @@ namespace QuadeRen.WaM
 			string optionalFileExtension) 
 		{
 			//Convert managed code strings to C strings for our C++ methods to process
-			char[] markTypeBuffer = markType.ToCharArray();
-			char[] imageFormatBuffer = imageFormat.ToCharArray();
-            char[] fileExtensionBuffer = fileExtension.ToCharArray();
-			char[] sourceFileBuffer = sourceFile.ToCharArray();
-			char[] outputDirectoryBuffer = outputDirectory.ToCharArray();
-			char[] optionalOutputDirectoryBuffer = optionalOutputDirectory.ToCharArray();
-			char[] optionalFileExtensionBuffer = optionalFileExtension.ToCharArray();
+			char[] markTypeBuffer = (markType + "\0").ToCharArray();
+			char[] imageFormatBuffer = (imageFormat + "\0").ToCharArray();
+            char[] fileExtensionBuffer = (fileExtension + "\0").ToCharArray();
+			char[] sourceFileBuffer = (sourceFile + "\0").ToCharArray();
+			char[] outputDirectoryBuffer = (outputDirectory + "\0").ToCharArray();
+			char[] optionalOutputDirectoryBuffer = (optionalOutputDirectory + "\0").ToCharArray();
+			char[] optionalFileExtensionBuffer = (optionalFileExtension + "\0").ToCharArray();
 			//Call our C++ method to process our C strings
 			fixed (char* sf = &sourceFileBuffer[0]) 
 			{
@@ -799,22 +798,22 @@ namespace QuadeRen.WaM
 			string printType) 
 		{
 			//Convert managed code strings to C strings for our C++ methods to process
-			char[] markTypeBuffer = markType.ToCharArray();
-			char[] markTypeToPLTBuffer = markTypeToPLT.ToCharArray();
-			char[] imageFormatBuffer = imageFormat.ToCharArray();
-            char[] fileExtensionBuffer = fileExtension.ToCharArray();
-            char[] sourceFileBuffer = sourceFile.ToCharArray();
-            char[] outputDirectoryBuffer = outputDirectory.ToCharArray();
-			char[] settingsColumnsBuffer = settingsColumns.ToCharArray();
-			char[] settingsRowsBuffer = settingsRows.ToCharArray();
-			char[] settingsLeftMarginBuffer = settingsLeftMargin.ToCharArray();
-			char[] settingsTopMarginBuffer = settingsTopMargin.ToCharArray();
-			char[] settingsStepXBuffer = settingsStepX.ToCharArray();
-			char[] settingsStepYBuffer = settingsStepY.ToCharArray();
-			char[] settingsTextXBuffer = settingsTextX.ToCharArray();
-			char[] settingsTextYBuffer = settingsTextY.ToCharArray();
-			char[] settingsFontSizeBuffer = settingsFontSize.ToCharArray();
-			char[] printTypeBuffer = printType.ToCharArray();
+			char[] markTypeBuffer = (markType + "\0").ToCharArray();
+			char[] markTypeToPLTBuffer = (markTypeToPLT + "\0").ToCharArray();
+			char[] imageFormatBuffer = (imageFormat + "\0").ToCharArray();
+            char[] fileExtensionBuffer = (fileExtension + "\0").ToCharArray();
+            char[] sourceFileBuffer = (sourceFile + "\0").ToCharArray();
+            char[] outputDirectoryBuffer = (outputDirectory + "\0").ToCharArray();
+			char[] settingsColumnsBuffer = (settingsColumns + "\0").ToCharArray();
+			char[] settingsRowsBuffer = (settingsRows + "\0").ToCharArray();
+			char[] settingsLeftMarginBuffer = (settingsLeftMargin + "\0").ToCharArray();
+			char[] settingsTopMarginBuffer = (settingsTopMargin + "\0").ToCharArray();
+			char[] settingsStepXBuffer = (settingsStepX + "\0").ToCharArray();
+			char[] settingsStepYBuffer = (settingsStepY + "\0").ToCharArray();
+			char[] settingsTextXBuffer = (settingsTextX + "\0").ToCharArray();
+			char[] settingsTextYBuffer = (settingsTextY + "\0").ToCharArray();
+			char[] settingsFontSizeBuffer = (settingsFontSize + "\0").ToCharArray();
+			char[] printTypeBuffer = (printType + "\0").ToCharArray();
 			//Call our C++ method to process our C strings
 			fixed (char* sf = &sourceFileBuffer[0]) 
 			{
@@ -904,9 +903,9 @@ namespace QuadeRen.WaM
 			int imageWidth,
 			int imageHeight) 
 		{
-			char[] markTypeBuffer = markType.ToCharArray();
-			char[] imageFormatBuffer = imageFormat.ToCharArray();
-			char[] serialNumberBuffer = serialNumber.ToString().ToCharArray();
+			char[] markTypeBuffer = (markType + "\0").ToCharArray();
+			char[] imageFormatBuffer = (imageFormat + "\0").ToCharArray();
+			char[] serialNumberBuffer = (serialNumber.ToString() + "\0").ToCharArray();
 			IntPtr imagePtr = IntPtr.Zero;
 			IntPtr sizePtr = IntPtr.Zero;
 			fixed (char* mt = &markTypeBuffer[0]) 
@@ -949,11 +948,11 @@ namespace QuadeRen.WaM
 			int topMargin,
 			string filename) 
 		{
-			char[] markTypeBuffer = markType.ToCharArray();
-			char[] imageFormatBuffer = imageFormat.ToCharArray();
+			char[] markTypeBuffer = (markType + "\0").ToCharArray();
+			char[] imageFormatBuffer = (imageFormat + "\0").ToCharArray();
 			// The serial is passed as its decimal text, for example 1234 becomes "1234".
-			char[] serialNumberBuffer = serialNumber.ToString().ToCharArray();
-			char[] filenameBuffer = filename.ToCharArray();
+			char[] serialNumberBuffer = (serialNumber.ToString() + "\0").ToCharArray();
+			char[] filenameBuffer = (filename + "\0").ToCharArray();
 			fixed (char* fn = &filenameBuffer[0]) 
 			{
 				fixed (char* mt = &markTypeBuffer[0]) 
