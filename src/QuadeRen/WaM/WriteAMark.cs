@@ -147,7 +147,6 @@ namespace QuadeRen.WaM
             // Marks are counted per input line. For example, 500 lines generated in 2.5 s gives
             // 200 marks per second.
             double marksPerSecond = (numberOfMarksPrinted / processingTime.TotalSeconds);
-			string strMarksPerSecond = marksPerSecond.ToString();
 			string strErrorFilePath = Path.Combine(outputDirectory, "Garvabex2DMI_WaM_Benchmark.txt");
 
             // With logging None, no timing file is written and the ".inp" copy is left on disk.
@@ -155,7 +154,7 @@ namespace QuadeRen.WaM
             {
                 StreamWriter Errors = new StreamWriter(strErrorFilePath, true);
                 Errors.WriteLine("Processing Time: " + processingTime.ToString());
-                Errors.WriteLine("Marks Per Second: " + strMarksPerSecond);
+                Errors.WriteLine("Marks Per Second: " + marksPerSecond);
                 Errors.WriteLine("END");
                 Errors.Flush();
                 Errors.Close();
