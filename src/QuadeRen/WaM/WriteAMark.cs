@@ -226,7 +226,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0);
+				(int)BenchmarkLoggingType.None);
 			SaveConfigurationFile(Path.Combine(_configurationDirectory, "orbidlicense.olc"));
 		}
 		#endregion
@@ -273,7 +273,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0,
+				(int)BenchmarkLoggingType.None,
 				optionalOutputDirectory,
 				optionalFileExtension);
 			SaveConfigurationFile(Path.Combine(_configurationDirectory, "orbidlicense.olc"));
@@ -308,7 +308,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0);
+				(int)BenchmarkLoggingType.None);
 			SaveConfigurationFile(Path.Combine(_configurationDirectory, "orbidlicense.olc"));
 			// Clean up intermediate source file.
 			try
@@ -366,7 +366,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0,
+				(int)BenchmarkLoggingType.None,
 				optionalOutputDirectory,
 				optionalFileExtension);
 			SaveConfigurationFile(Path.Combine(_configurationDirectory, "orbidlicense.olc"));
@@ -421,7 +421,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0,
+				(int)BenchmarkLoggingType.None,
 				printSettings.NumberOfCopies,
 				printSettings.StartingLocationX,
 				printSettings.StartingLocationY,
@@ -461,7 +461,7 @@ namespace QuadeRen.WaM
 				sourceFile,
 				outputDirectory,
 				0,
-				0,
+				(int)BenchmarkLoggingType.None,
 				printSettings.NumberOfCopies,
 				printSettings.StartingLocationX,
 				printSettings.StartingLocationY,
