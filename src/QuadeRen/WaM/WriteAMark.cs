@@ -728,7 +728,7 @@ namespace QuadeRen.WaM
 			{
 				fixed (char* fe = &fileExtensionBuffer[0]) 
 				{
-					fixed (char* off = &optionalFileExtensionBuffer[0]) 
+					fixed (char* ofe = &optionalFileExtensionBuffer[0]) 
 					{
 						fixed (char* od = &outputDirectoryBuffer[0]) 
 						{
@@ -749,7 +749,7 @@ namespace QuadeRen.WaM
 											leftMargin,
 											topMargin,
 											(IntPtr)fe,
-											(IntPtr)off,
+											(IntPtr)ofe,
 											(IntPtr)sf,
 											(IntPtr)od,
 											(IntPtr)ood,
